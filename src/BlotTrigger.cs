@@ -28,6 +28,19 @@ public class BlotTrigger : MonoBehaviour
         Debug.Log("dirty:" + dirty + "--dirtyRaw:" + dirtyRaw + "%:" + dirty / dirtyRaw / 3 * 2 + 0.33f);
     }
 
+    /// <summary>
+    /// Water washes one dirt off; at none the blot is gone.
+    /// </summary>
+    private void OnParticleCollision(GameObject other)
+    {
+        Dirty--;
+        if (Dirty <= 0)
+        {
+            HouseScript.instance.currentFaceBlotsList.Remove(gameObject);
+            Destroy(gameObject);
+        }
+    }
+
     /// <summary> 
     /// 汚れがModel2の壁にぶつかった時、消したいが、ぶつかったら、一緒に消ゆう
     /// </summary>

@@ -19,10 +19,18 @@ public class ElectricityBox : MonoBehaviour
 
     public ParticleSystem electric;
 
+    /// <summary>
+    /// Water on the box counts one touch off.
+    /// </summary>
+    void OnParticleCollision(GameObject other)
+    {
+        Touch--;
+    }
+
     // Use this for initialization
     void Start()
     {
-        // The division is integer division, done before the float cast. Level 7 gives 43 / 5 = 8.
-        touch = Mathf.CeilToInt((float)((50 - M2_GameManager.initLevel) / 5));
+        // Rounded up: level 7 gives 43 / 5 = 8.6, so 9.
+        touch = Mathf.CeilToInt((50 - M2_GameManager.initLevel) / 5f);
     }
 }

@@ -89,8 +89,8 @@ public class M1_GameManager : MonoBehaviour
         trailColor4 = new Color32(68, 251, 246, 255);
         color5 = new Color32(224, 153, 44, 255);
         trailColor5 = new Color32(255, 155, 0, 255);
-        // Integer Random.Range excludes its upper bound, so this yields 1 to 4.
-        int random = Random.Range(1, 5);
+        // Integer Random.Range excludes its upper bound, so this yields 1 to 5.
+        int random = Random.Range(1, 6);
         if (random == 1)
         {       
             // sharedMaterial changes the material asset itself, so every renderer using it takes
@@ -130,6 +130,7 @@ public class M1_GameManager : MonoBehaviour
         gameStarted = false;
         gameOverSound = false;
         instance.gameOverConfetti.SetActive(false);//紙吹雪→オフ
+        StartCoroutine("CameraMovePause");
         if (!gameStarted)
         {
             //ゲームオーバーでない時

@@ -124,6 +124,17 @@ public class Move : MonoBehaviour
             Com_Audio.Instance.SoundDuring(Com_Audio.AC_Switch, -1, 0.4f);
         }
     }
+    /// <summary>
+    /// A Complete tile the ball rolls onto becomes Through, and paint is left on it.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Complete")
+        {
+            other.tag = "Through";
+            Instantiate(paint, other.transform.position, other.transform.rotation);
+        }
+    }
     public void PlayerTrail()
     {
         if (moving == true)

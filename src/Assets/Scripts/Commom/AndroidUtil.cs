@@ -133,7 +133,7 @@ namespace Assets.Scripts.Commom
             }
         }
 
-        public static void showPauseAd(bool isSupportNative, float top)
+        public static void showPauseAd(bool isSupportNative = false, float top = 0)
         {
             Debug.Log("暂停广告(插屏) >>> showPauseAd:" + isSupportNative + " top:" + top);
             if (Application.platform == RuntimePlatform.Android)
