@@ -14,12 +14,18 @@ public class Mode2Tests : GameTest
     static bool Overlap(Bounds a, Bounds b) =>
         Enumerable.Range(0, 3).All(i => a.min[i] < b.max[i] && b.min[i] < a.max[i]);
 
-    // Sweeps the aim over the side facing the hose, row by row.
-    static void SweepSide()
+    // Sweeps the aim over the side facing the hose, row by row, until the house turns.
+    static void WashSide(int side)
     {
-        Run("drag 540 960 -1000 -1000 0.05");
-        for (int row = 0; row < 6; row++)
-            Run($"drag 540 960 {(row % 2 == 0 ? 700 : -700)} 0 2", "drag 540 960 0 52 0.05");
+        for (int sweep = 0; sweep < 5; sweep++)
+        {
+            Run("drag 540 960 -1000 -1000 0.05");
+            for (int row = 0; row < 6; row++)
+            {
+                Run($"drag 540 960 {(row % 2 == 0 ? 700 : -700)} 0 2", "drag 540 960 0 52 0.05");
+                if (House.currentFace != side || !M2_GameManager.instance.gaming) return;
+            }
+        }
     }
 
     [Fact]
@@ -65,11 +71,11 @@ public class Mode2Tests : GameTest
     [Fact]
     public void WaterWashesBlotsAndEachCleanSideTurnsTheHouseUntilTheLevelIsWon()
     {
-        PlayerPrefs.SetInt("M2_Level", 2);
+        PlayerPrefs.SetInt("M2_Level", 3);
         Run("mode2", "wait 0.1");
-        // Aim at a blot: the hose stands at (0, 0, -40) and the target on the plane z = 0.
-        Vector3 blot = House.currentFaceBlotsList[0].transform.position, aim = blot * (40 / (blot.z + 40));
-        Run(FormattableString.Invariant($"drag 540 960 {aim.x * 50} {(aim.y - 4) * 35} 0.05"));
+        // Aim at a blot the target can reach: the hose stands at (0, 0, -40), the target on z = 0.
+        Vector3 blot = House.currentFaceBlotsList.First(b => b.transform.position.y > 1.5f).transform.position, aim = blot * (40 / (blot.z + 40));
+        Run(FormattableString.Invariant($"drag 540 960 {aim.x * 50} {(aim.y - 4) * 35} 0.01"));
         var dirt = UnityEngine.Object.FindObjectsOfType(typeof(BlotTrigger)).Cast<BlotTrigger>().ToDictionary(b => b.gameObject, b => b.Dirty);
         Host.Frame(1 / 60f, true, new Vector3(540, 960));
         var hit = dirt.Keys.Single(b => b.GetComponent<BlotTrigger>().Dirty != dirt[b]).GetComponent<BlotTrigger>();
@@ -81,7 +87,7 @@ public class Mode2Tests : GameTest
 
         for (int side = 1; side <= 4; side++)
         {
-            for (int sweep = 0; sweep < 5 && House.currentFace == side && M2_GameManager.instance.gaming; sweep++) SweepSide();
+            WashSide(side);
             if (side == 4) break;
             Assert.Equal(side + 1, House.currentFace);
             Assert.Equal(GameObject.FindGameObjectsWithTag("Blot_Face" + (side + 1)), House.currentFaceBlotsList);
@@ -89,7 +95,7 @@ public class Mode2Tests : GameTest
         }
         Assert.False(M2_GameManager.instance.gaming);
         Assert.True(EventCenter.instance.gameSucceed.activeSelf);
-        Assert.Equal(3, PlayerPrefs.GetInt("M2_Level", 1));
+        Assert.Equal(4, PlayerPrefs.GetInt("M2_Level", 1));
         Assert.Equal(EscapeType.SucceedPanel, GameSettings.instance.escapeType);
     }
 
