@@ -66,7 +66,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) => Debug.Log("AudioSource.PlayOneShot " + clip?.name);
     }
 
-    public enum KeyCode { None, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
 
     public static class Input
     {
@@ -89,7 +89,6 @@ namespace UnityEngine
             "down" => KeyCode.DownArrow,
             "left" => KeyCode.LeftArrow,
             "right" => KeyCode.RightArrow,
-            "escape" => KeyCode.Escape,
             _ => throw new ArgumentException("Input Key named: " + name + " is unknown"),
         };
 
