@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -74,11 +75,18 @@ public class Mode1Tests : GameTest
     }
 
     [Fact]
-    public void TheBallTurnsOnlyWhenStoppedAndStopsAtObstacles()
+    public void TheBallStopsAtObstaclesTurnsOnlyWhenStoppedAndAHeldKeyClicksEveryPointFourSeconds()
     {
-        Run("mode1", "wait 1.1", "key up 0.05", "key right 0.05");
-        Assert.Equal(0, BallPosition.x, 3);
-        Assert.True(BallPosition.z > 0);
+        Run("mode1", "wait 1.1", "key up 0.05", "wait 0.3");
+        Near(new Vector3(0, 0, 2), BallPosition);
+        int Clicks() => Regex.Matches(log.ToString(), "PlayOneShot switch").Count;
+        int clicks = Clicks();
+        Run("key up 1");
+        Assert.Equal(clicks + 3, Clicks());
+        Near(new Vector3(0, 0, 2), BallPosition);
+        Run("key right 0.05", "key down 0.05");
+        Assert.Equal(2, BallPosition.z, 3);
+        Assert.True(BallPosition.x > 0);
         Assert.True(GameObject.FindGameObjectWithTag("Player").transform.Find("Trail Particles").GetComponent<ParticleSystem>().particleCount > 0);
         Run("wait 0.3");
         Near(new Vector3(2, 0, 2), BallPosition);

@@ -102,10 +102,13 @@ public class Mode2Tests : GameTest
     [Fact]
     public void WaterOnTheElectricityBoxCountsTouchesOffWithASpark()
     {
-        PlayerPrefs.SetInt("M2_Level", 7);
-        Run("mode2", "wait 0.1");
+        foreach (var (level, expected) in new[] { (1, 10), (7, 9) })
+        {
+            PlayerPrefs.SetInt("M2_Level", level);
+            Run("mode2", "wait 0.1");
+            Assert.Equal(expected, Find<ElectricityBox>().Touch);
+        }
         var box = Find<ElectricityBox>();
-        Assert.Equal(9, box.Touch);
         // Aims through the middle of the box's front, at (2, 2, -4.5).
         Run("drag 540 960 112 -61 0.05");
         int touches = box.Touch, sparks = UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Length;

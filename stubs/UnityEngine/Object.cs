@@ -66,7 +66,7 @@ namespace UnityEngine
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             object Map(object v) => v is Object o && map.TryGetValue(o, out var m) ? m : v;
-            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType == typeof(MonoBehaviour) ? typeof(Behaviour) : t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v = f.GetValue(from);
