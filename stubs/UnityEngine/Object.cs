@@ -39,7 +39,7 @@ namespace UnityEngine
                 copy.transform.position = position.Value;
                 copy.transform.rotation = rotation;
             }
-            World.Birth(map.Keys.OfType<GameObject>().Select(g => (GameObject)map[g]).ToList());
+            World.Birth(map.Values.OfType<GameObject>().ToList());
             return (T)map[original];
         }
 
@@ -146,7 +146,7 @@ namespace UnityEngine
         {
             var c = new T { gameObject = this };
             components.Add(c);
-            if (alive) World.Wake(transform);
+            if (alive && activeInHierarchy && c is MonoBehaviour b) World.Awaken(b);
             return c;
         }
 

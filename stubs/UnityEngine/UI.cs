@@ -78,10 +78,8 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene { name = World.activeScene };
 
-        internal static void OnLoaded(string name)
-        {
-            if (name == null) sceneLoaded = null;
-            else sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
-        }
+        internal static void OnLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
+
+        internal static void ClearLoaded() => sceneLoaded = null;
     }
 }

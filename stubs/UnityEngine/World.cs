@@ -40,14 +40,16 @@ namespace UnityEngine
         // Awake for each behaviour that has not had it, on active objects.
         internal static void Wake(Transform t)
         {
-            if (!t.gameObject.activeInHierarchy || !t.gameObject) return;
-            foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().Where(b => !b.awoken).ToList())
-            {
-                b.awoken = true;
-                behaviours.Add(b);
-                if (b) Send(b, "Awake");
-            }
+            if (!t.gameObject || !t.gameObject.activeInHierarchy) return;
+            foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().Where(b => !b.awoken).ToList()) Awaken(b);
             foreach (var child in t.children.ToList()) Wake(child);
+        }
+
+        internal static void Awaken(MonoBehaviour b)
+        {
+            b.awoken = true;
+            behaviours.Add(b);
+            if (b) Send(b, "Awake");
         }
 
         internal static object Send(MonoBehaviour b, string name, params object[] args)
@@ -166,7 +168,7 @@ namespace UnityEngine
             World.frame = 0;
             World.activeScene = "";
             World.nextScene = null;
-            SceneManager.OnLoaded(null);
+            SceneManager.ClearLoaded();
             EventSystem.current = null;
             Input.Set(false, Vector3.zero);
         }
