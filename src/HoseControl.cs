@@ -33,6 +33,11 @@ public class HoseControl : MonoBehaviour
         Water = water;
     }
 
+    private void OnDestroy()
+    {
+        SwipeDetector.OnSwipe -= SwipeDetector_OnSwipe;
+    }
+
     private void SwipeDetector_OnSwipe(SwipeData data)
     {
         Debug.Log("Swipe in Direction: " + data.Direction);

@@ -181,13 +181,13 @@ public class M1_GameManager : MonoBehaviour
             started = true;
         }
         // Speed is forced every frame from gameStarted, so a speed set elsewhere lasts only until
-        // the next frame.
-        if (gameStarted == false)//ゲームオーバー状態
+        // the next frame. Between sides and after the win there is no ball to set.
+        if (gameStarted == false && GameObject.FindGameObjectWithTag("Player"))//ゲームオーバー状態
         {
             GameObject.FindGameObjectWithTag("Player").GetComponent<Move>().speed = 0;//Playerのスピードを0に
             GameObject.FindGameObjectWithTag("Player").GetComponent<SwipeLogger>().speed = 0;//Playerのスピードを0に
         }
-        else if (gameStarted == true)
+        else if (gameStarted == true && GameObject.FindGameObjectWithTag("Player"))
         {
             GameObject.FindGameObjectWithTag("Player").GetComponent<Move>().speed = 15;//Playerのスピードを15に
             GameObject.FindGameObjectWithTag("Player").GetComponent<SwipeLogger>().speed = 15;//Playerのスピードを15に
@@ -197,14 +197,16 @@ public class M1_GameManager : MonoBehaviour
             CameraMoveFront();
         }
         // A side is done when no object tagged Complete is left. The check repeats every frame
-        // while the count is zero, so the coroutines below can be started several times.
+        // while the count is zero, so NextFace can be started several times; gameOverSound lets
+        // the win start only once.
         complete = GameObject.FindGameObjectsWithTag("Complete");
 
-        if (complete.Length == 0)//タグ「Complete」がなくなった時
+        if (complete.Length == 0 && !gameOverSound)//タグ「Complete」がなくなった時
         {
             if (gameOverCheck == true)
             {
                 //グームクリア
+                gameOverSound = true;
                 GameSettings.instance.escapeType = EscapeType.SucceedPanel;
                 StartCoroutine("GameCompleted");
             }

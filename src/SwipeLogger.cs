@@ -30,9 +30,14 @@ public class SwipeLogger : MonoBehaviour
 
     private void Awake()
     {
-        // Subscribes in Awake so swipes are received from the first frame; the handler is never
-        // removed in the code shown.
+        // Subscribes in Awake so swipes are received from the first frame; OnDestroy removes the
+        // handler.
         SwipeDetector.OnSwipe += SwipeDetector_OnSwipe;
+    }
+
+    private void OnDestroy()
+    {
+        SwipeDetector.OnSwipe -= SwipeDetector_OnSwipe;
     }
 
     private void SwipeDetector_OnSwipe(SwipeData data)
@@ -95,9 +100,10 @@ public class SwipeLogger : MonoBehaviour
         hits = Physics.RaycastAll(transform.position, transform.TransformDirection(Vector3.forward), .51f);
         if (hits.Length != 0)
         {
-            // Uses the last entry of RaycastAll, whose order is not guaranteed, so with several
-            // colliders ahead the chosen one may vary.
-            RaycastHit hit = hits[hits.Length - 1];
+            // RaycastAll's order is not guaranteed, so the hits are sorted and the nearest, the
+            // one directly in front, decides.
+            System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
+            RaycastHit hit = hits[0];
             if ((hit.collider.gameObject.tag == "Complete" && started == true) || (hit.collider.gameObject.tag == "Through" && started == true))
             {
                 // Tiles tagged "Complete" or "Through" do not block, so the piece keeps sliding

@@ -78,12 +78,12 @@ public class AndroidTests : GameTest
         Assert.False(first.activeSelf || first.transform.Find("Mask").gameObject.activeSelf);
         Assert.Empty(raised);
 
-        var second = Dialog();
+        var second = first;
         Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, 3).Select(_ => Util.ShowRate(second.transform)).ToArray());
         Click(second, "Comment/Yes");
         Assert.False(second.activeSelf);
         Assert.Equal(new[] { AdType.Active_showRate }, raised);
-        Assert.Contains("actionCode:" + AndroidUtil.ACTION_RATE, log.ToString());
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "actionCode:" + AndroidUtil.ACTION_RATE));
         Assert.DoesNotContain(true, Enumerable.Range(0, 20).Select(_ => Util.ShowRate(second.transform)).ToArray());
 
         var direct = Dialog(true);
@@ -92,7 +92,6 @@ public class AndroidTests : GameTest
         Click(direct, "Comment/Comment/No");
         Assert.False(direct.activeSelf || direct.transform.Find("Comment/Mask").gameObject.activeSelf);
         Assert.Single(raised);
-        direct = Dialog(true);
         Util.showResultAdDirectly(direct.transform, true, 0);
         Click(direct, "Comment/Comment/Yes");
         Assert.False(Shown(direct, "Comment/Mask"));

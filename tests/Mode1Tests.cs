@@ -56,6 +56,7 @@ public class Mode1Tests : GameTest
     [Fact]
     public void ArrowKeysPaintBothSidesAndWinRaisesTheSavedLevelOnce()
     {
+        Assets.Scripts.Commom.AndroidUtil._isAudit = false;
         Run("mode1");
         PlaySides();
         Assert.Equal(0, Count("Complete"));
@@ -66,6 +67,9 @@ public class Mode1Tests : GameTest
         Assert.True(M1_GameManager.instance.gameOverConfetti.activeSelf);
         Assert.Equal(2, PlayerPrefs.GetInt("M1_Level", 1));
         Assert.Contains("PlayOneShot congratulation", log.ToString());
+        // The win runs once, and no frame fails while there is no ball.
+        Assert.Single(Regex.Matches(log.ToString(), "showPauseAd:"));
+        Assert.DoesNotContain("NullReferenceException", log.ToString());
 
         Run("level 1");
         PlaySides();
@@ -101,6 +105,17 @@ public class Mode1Tests : GameTest
         Near(new Vector3(2, 0, 2), BallPosition);
         Run("wait 3");
         Assert.Equal(2, Find<House>().currentFace);
+
+        // After a reload only the new ball hears a swipe, and a thin wall just ahead stops it
+        // though the tile behind the wall is in reach too.
+        Run("level 1", "wait 1.1");
+        var wall = Object.Instantiate(GameObject.FindGameObjectWithTag("Obstacle"), new Vector3(0, 0, 0.45f), Quaternion.identity);
+        wall.GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.05f);
+        int Swipes() => Regex.Matches(log.ToString(), "Swipe in Direction").Count;
+        int swipes = Swipes();
+        Run("swipe up", "wait 0.3");
+        Assert.Equal(swipes + 1, Swipes());
+        Near(Vector3.zero, BallPosition);
     }
 
     [Fact]

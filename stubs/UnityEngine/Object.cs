@@ -96,12 +96,22 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 foreach (var child in g.transform.children.ToArray()) Destroy(child.gameObject);
-                foreach (var c in g.components) c.destroyed = true;
+                foreach (var c in g.components) Ended(c);
                 g.transform.parent?.children.Remove(g.transform);
                 World.objects.Remove(g);
             }
             else if (o is Component c)
+            {
                 c.gameObject.components.Remove(c);
+                Ended(c);
+            }
+        }
+
+        // A behaviour that had Awake gets OnDestroy.
+        static void Ended(Component c)
+        {
+            c.destroyed = true;
+            if (c is MonoBehaviour b && b.awoken) World.Send(b, "OnDestroy");
         }
 
         public static void DontDestroyOnLoad(Object o)

@@ -55,6 +55,7 @@ namespace UnityEngine.UI
         {
             List<Action> listeners = new List<Action>();
             public void AddListener(Action call) => listeners.Add(call);
+            public void RemoveAllListeners() => listeners.Clear();
             public void Invoke() => listeners.ToList().ForEach(l => l());
         }
     }

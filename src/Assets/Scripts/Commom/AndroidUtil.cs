@@ -192,8 +192,10 @@ namespace Assets.Scripts.Commom
                             flag = true;
                             comment.gameObject.SetActive(true);
                             comment.Find("Mask").gameObject.SetActive(true);
-                            // A listener is added on every showing without removing earlier ones,
-                            // so after several showings one click runs several callbacks.
+                            // Earlier showings' listeners are removed, so one click runs one
+                            // callback.
+                            comment.Find("Comment/Yes").GetComponent<Button>().onClick.RemoveAllListeners();
+                            comment.Find("Comment/No").GetComponent<Button>().onClick.RemoveAllListeners();
                             comment.Find("Comment/Yes").GetComponent<Button>().onClick.AddListener(() =>
                             {
                                 Debug.Log("用户给了好评");
@@ -266,6 +268,8 @@ namespace Assets.Scripts.Commom
         {
             comment.gameObject.SetActive(true);
             comment.Find("Comment/Mask").gameObject.SetActive(true);
+            comment.Find("Comment/Comment/Yes").GetComponent<Button>().onClick.RemoveAllListeners();
+            comment.Find("Comment/Comment/No").GetComponent<Button>().onClick.RemoveAllListeners();
             comment.Find("Comment/Comment/Yes").GetComponent<Button>().onClick.AddListener(() =>
             {
                 Debug.Log("用户给了好评");
@@ -429,6 +433,8 @@ namespace Assets.Scripts.Commom
                 catch (Exception e)
                 {
                     Debug.Log("callPay视频广告调用失败：" + e);
+                    // A request that could not be made is answered as a failure.
+                    new AndroidUtil().ReceiverResult("{\"code\":" + actionCode + ",\"flag\":0}");
                 }
             }
             else
