@@ -165,10 +165,10 @@ namespace Assets.Scripts.Commom
             Debug.Log("广告》》getBoolValue" + AndroidUtil.getBoolValue("isShowRate", true));
             if (AndroidUtil.getBoolValue("isShowRate", true))
             {
-                // Remote values override the static fields of the same name; the locals shadow
-                // them, so the statics are unused here.
-                int rate_index = AndroidUtil.getIntValue("rate_index", 3);
-                int rate_interval = AndroidUtil.getIntValue("rate_interval", 3);
+                // Remote values override the static fields of the same name, which are the
+                // defaults.
+                int rate_index = AndroidUtil.getIntValue("rate_index", AndroidUtil.rate_index);
+                int rate_interval = AndroidUtil.getIntValue("rate_interval", AndroidUtil.rate_interval);
                 // With index 3 and interval 3 the prompt qualifies when reqCount is above 3 and
                 // reqCount % 3 == 1, that is at counts 4, 7, 10 and so on. An interval of 0 would
                 // throw on the modulo.
