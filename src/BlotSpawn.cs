@@ -39,9 +39,8 @@ public class BlotSpawn : MonoBehaviour
     }
     void Start()
     {
-        string path = "Blots";
         //Blotsフォルダからすべてのプレハブを取得
-        blots = Resources.LoadAll<GameObject>(path);
+        blots = Resources.LoadAll<GameObject>("Blots");
 
         Bounds temBounds = GetComponent<Collider>().bounds;
         houseCenter = temBounds.center;

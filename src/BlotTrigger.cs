@@ -24,7 +24,7 @@ public class BlotTrigger : MonoBehaviour
     {
         int level = M2_GameManager.initLevel;
         // The range is level to 2 * level - 1. Level 5 gives 5 to 9, and level 1 always gives 1.
-        dirtyRaw = dirty = Random.Range(Mathf.RoundToInt(level), level*2);
+        dirtyRaw = dirty = Random.Range(level, level*2);
         Debug.Log("dirty:" + dirty + "--dirtyRaw:" + dirtyRaw + "%:" + dirty / dirtyRaw / 3 * 2 + 0.33f);
     }
 

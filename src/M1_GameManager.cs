@@ -425,7 +425,7 @@ public class M1_GameManager : MonoBehaviour
         {
             nextScene = "Level " + level;
             SceneManager.LoadScene(nextScene);
-            return; ;
+            return;
         }
 
         int random = Random.Range(1, 18);
