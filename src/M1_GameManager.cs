@@ -28,7 +28,7 @@ public class M1_GameManager : MonoBehaviour
     public GameObject spawnPosition;
     public GameObject trail;
     public Toggle soundTog;
-    AudioSource asd;
+    AudioSource audioSource;
     public AudioClip faceComplete;
     public AudioClip levelComplete;
     public GameObject adControl;
@@ -483,9 +483,9 @@ public class M1_GameManager : MonoBehaviour
     /// </summary>
     public void CameraMoveFront()
     {
-        Vector3 camerPosDest = new Vector3(0, 15, 0);
-        Vector3 camerPos = GameObject.FindGameObjectWithTag("MainCamera").transform.position;
-        GameObject.FindGameObjectWithTag("MainCamera").transform.position = Vector3.Lerp(camerPos, camerPosDest, 4 * Time.deltaTime);
+        Vector3 cameraPosDest = new Vector3(0, 15, 0);
+        Vector3 cameraPos = GameObject.FindGameObjectWithTag("MainCamera").transform.position;
+        GameObject.FindGameObjectWithTag("MainCamera").transform.position = Vector3.Lerp(cameraPos, cameraPosDest, 4 * Time.deltaTime);
     }
     /// <summary>
     /// Lets the camera move for 1 s, then starts play.

@@ -18,12 +18,12 @@ public class SwipeLogger : MonoBehaviour
     RaycastHit hit;
     public GameObject paint;
     public ParticleSystem particles;
-    private AudioSource asd;
+    private AudioSource audioSource;
 
     // Start is called before the first frame update
     void Start()
     {
-        asd = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         started = false;
         moving = false;
     }

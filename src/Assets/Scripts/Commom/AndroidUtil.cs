@@ -357,9 +357,9 @@ namespace Assets.Scripts.Commom
         }
 
         /// <summary>
-        /// Same fallback rule as getIntValue; a failed call logs and returns the given flag.
+        /// Same fallback rule as getIntValue; a failed call logs and returns the given default.
         /// </summary>
-        public static bool getBoolValue(string key, bool flag)
+        public static bool getBoolValue(string key, bool defaultV)
         {
             try
             {
@@ -373,10 +373,10 @@ namespace Assets.Scripts.Commom
             {
                 Debug.Log("广告获取Bool失败");
             }
-            return flag;
+            return defaultV;
         }
 
-        public static string getStringValue(string key, string dv)
+        public static string getStringValue(string key, string defaultV)
         {
             try
             {
@@ -391,7 +391,7 @@ namespace Assets.Scripts.Commom
 
 
             }
-            return dv;
+            return defaultV;
         }
 
         public static void Vibrate(int s)
